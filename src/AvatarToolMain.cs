@@ -13,6 +13,13 @@ public class AvatarToolMain : MonoBehaviour {
 		Common.asset = GetComponent<AssetManager>();
 		Common.action = GetComponent<ActionManager>();
 		Common.plugin = GetComponent<PluginManager>();
+		Common.ar = GetComponent<ARManager>();
+		Common.animation = GetComponent<AnimationManager>();
+		Common.shot = GetComponent<ShotManager>();
+		Common.version = GetComponent<VersionManager>();
+		Common.call = GetComponent<CallManager>();
+		Common.head = GetComponent<HeadManager>();
+		Common.photo = GetComponent<PhotoManager>();
 	}
 	
 	void Start() {

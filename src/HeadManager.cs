@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Loads the head picture saved with a skin.
+/// </summary>
+public class HeadManager : MonoBehaviour
+{
+	public void getHeadBySkinID(string skinid, Action<Texture> back) { }
+}

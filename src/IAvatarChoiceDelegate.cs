@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Receives the avatar picked in the avatar choice panel.
+/// </summary>
+public interface IAvatarChoiceDelegate
+{
+	void ChoiceAvatarSelf(Texture tex);
+	void ChoiceAvatarFriend(FriendInfoVO vo, Texture tex);
+}

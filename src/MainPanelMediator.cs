@@ -1,0 +1,7 @@
+using strange.extensions.mediation.impl;
+
+public class MainPanelMediator : EventMediator
+{
+	[Inject]
+	public MainPanelView view { get; set; }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The moe photo card.
+/// </summary>
+public class MoePhotoCardView : MonoBehaviour
+{
+}
