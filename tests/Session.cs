@@ -63,6 +63,33 @@ public sealed class Session : IDisposable
 		return output.Result;
 	}
 
+	/// <summary>
+	/// A user registered on the server stand-in (with a saved skin when asked) whose account is saved
+	/// on the phone, so the login panel's phone button logs straight in.
+	/// </summary>
+	public string SeedUser(string phone, string password = "123456", bool withSkin = true)
+	{
+		using System.Net.Http.HttpClient http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { Proxy = new WebProxy("http://127.0.0.1:" + Port), UseProxy = true });
+		string Post(string route, Dictionary<string, string> form)
+		{
+			return http.PostAsync("http://api.example/moe/api/" + route, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+		}
+		string reply = Post("user/regUserInfo", new Dictionary<string, string> { ["nickname"] = "", ["password"] = password, ["qq"] = "", ["phone"] = phone, ["deviceid"] = "dev" });
+		string id = System.Text.RegularExpressions.Regex.Match(reply, "\"id\":\"(\\d+)\"").Groups[1].Value;
+		if (withSkin)
+		{
+			Dictionary<string, string> skin = new Dictionary<string, string> { ["userid"] = id, ["sex"] = "nv" };
+			foreach (string f in "toufa_nan toufa_nv tou meimao shenti_nan shenti_nv yanjing zui toufa_color shenti_color yanjing_color bizi".Split(' ')) skin[f] = "1";
+			foreach (string f in "huzi glass toushi maozi".Split(' ')) skin[f] = "";
+			Post("skin/addSkinInfo", skin);
+		}
+		System.IO.File.WriteAllText(PersistentFile("userInfo.txt"), id + ",用户" + phone.Substring(phone.Length - 4) + "," + password + ",," + phone + ",dev\n");
+		return id;
+	}
+
+	/// <summary>Typed commands that log the seeded user in and run the version check to the main panel.</summary>
+	public static readonly string[] LogIn = { "wait 0.2", "click LoginPanel/btn3", "wait 3" };
+
 	public string PersistentFile(string name) { return Path.Combine(Persistent, name); }
 
 	public void Dispose()
