@@ -278,6 +278,7 @@ public class FriendListPanelView : EventView
 
 	
 	private void OnGroupTitleClick(GameObject go){
+		go.GetComponentInParent<FriendItemGroup>().Toggle();
 	}
 
 	

@@ -6,5 +6,8 @@ using System;
 /// </summary>
 public class HeadManager : MonoBehaviour
 {
-	public void getHeadBySkinID(string skinid, Action<Texture> back) { }
+	public void getHeadBySkinID(string skinid, Action<Texture> back)
+	{
+		Common.call.Download(CallManager.API_URL + "skin/getSkinFace?id=" + skinid, www => back(www.texture));
+	}
 }

@@ -61,5 +61,15 @@ public class SkinLibraryView : EventView {
 	}
 
 	void ShowNextAvatar() {
+		if (index >= skinList.Count || index >= elementList.Length) {
+			return;
+		}
+		SkinLibraryElement element = elementList[index].GetComponent<SkinLibraryElement>();
+		element.vo = skinList[index];
+		NGUITools.SetActive(element.nameTf, true);
+		element.nameTf.GetComponent<UILabel>().text = element.vo.name;
+		Common.head.getHeadBySkinID(element.vo.id, tex => element.texture.GetComponent<UITexture>().mainTexture = tex);
+		index++;
+		ShowNextAvatar();
 	}
 }

@@ -89,6 +89,7 @@ public class SkinModel : ISkinModel
 		{
 			_skinList = new List<SkinListVO>();
 		}
+		_skinList.Clear();
 		int num = data["result"].Count;
 		for(int i = 0;i < num;i++)
 		{
