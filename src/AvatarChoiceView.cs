@@ -25,6 +25,7 @@ public class AvatarChoiceView : EventView
 	public void Init()
 	{
 		UIEventListener.Get(backBtn).onClick += OnBackBtn;
+		UIEventListener.Get(addFriendBtn).onClick += OnAddFriendBtn;
 		
 		// The list is created before INIT goes out, since the friend list reply can rebuild rows
 		// from it.

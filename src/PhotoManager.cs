@@ -1,9 +1,27 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
-/// Draws a moe photo with its avatars.
+/// Draws a moe photo with its avatar and hands the texture to the panel's SaveSharePhoto.
 /// </summary>
 public class PhotoManager : MonoBehaviour
 {
-	public void drawPhotoBySharePhotoPanel(PhotoInfoVO vo, GameObject panel) { }
+	public void drawPhotoBySharePhotoPanel(PhotoInfoVO vo, GameObject panel)
+	{
+		StartCoroutine(IDraw(vo, panel));
+	}
+
+	IEnumerator IDraw(PhotoInfoVO vo, GameObject panel)
+	{
+		Avatar avatar = ((GameObject)Instantiate(Resources.Load("Avatar/Avatar"))).GetComponent<Avatar>();
+		avatar.parseSkinInfoVO(vo.skin, false);
+		yield return new WaitForEndOfFrame();
+		UIWidget widget = panel.GetComponent<UIWidget>();
+		Texture2D tex = new Texture2D(widget.width, widget.height);
+		tex.ReadPixels(new Rect(0, 0, widget.width, widget.height), 0, 0);
+		tex.Apply();
+		Debug.Log("PhotoManager -> photo " + vo.id + " drawn with skin " + avatar.curSkinInfoVO.id);
+		Destroy(avatar.gameObject);
+		panel.GetComponent<SaveSharePhoto>().drawSucc(tex);
+	}
 }

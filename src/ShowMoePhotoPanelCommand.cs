@@ -9,5 +9,9 @@ public class ShowMoePhotoPanelCommand : EventCommand
 	public override void Execute()
 	{
 		GameObject go = Common.ui.navigationPush(UIManager.MOE_PHOTO_PANEL);
+		go.GetComponent<MoePhotoView>().friend = evt.data as FriendInfoVO;
+		Common.avatar.hideShowAvatar();
+		Common.plugin.StopTom();
+		Common.action.giveMainAvatarLive(false);
 	}
 }
