@@ -89,13 +89,13 @@ public class AnimationShareView : EventView
 		Common.plugin.StopLoading();
 		texArray = _texArray;
 		
-		Common.shot.SavePhotoArray(_texArray, SavePhotoArraySucc);
-		
-		canPlayAnimation = true;
-		
 		// Spreads total time over step+1 frames; total "3" with step "5" gives 0.5 s per frame.
 		// Both values are parsed strings and throw if not numeric.
 		stepTime = float.Parse(Common.animation.animation.totalTime)/(int.Parse(animationInfoVO.step)+1);
+		
+		Common.shot.SavePhotoArray(_texArray, SavePhotoArraySucc);
+		
+		canPlayAnimation = true;
 		
 		StartCoroutine(PlayNextAnimation());
 	}
