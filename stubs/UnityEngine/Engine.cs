@@ -82,6 +82,14 @@ namespace UnityEngine
 			});
 		}
 
+		/// <summary>As the engine's serializer does, a script's public string fields start as "" rather than null.</summary>
+		internal static void Serialize(Component c)
+		{
+			if (!(c is MonoBehaviour)) return;
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+		}
+
 		internal static void Wake(Component c)
 		{
 			if (!(c is MonoBehaviour mb) || c.destroyed) return;

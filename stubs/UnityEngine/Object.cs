@@ -82,6 +82,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(t);
 			c.gameObject = this;
+			Engine.Serialize(c);
 			components.Add(c);
 			if (activeInHierarchy) Engine.Wake(c);
 			return c;

@@ -85,7 +85,7 @@ namespace UnityEngine
 		public T Call<T>(string method, params object[] args)
 		{
 			Console.WriteLine("android: " + method);
-			return (T)(object)Environment.GetEnvironmentVariable("ANDROID" + method);
+			return (T)(object)Environment.GetEnvironmentVariable("ANDROID_" + method);
 		}
 		public T GetStatic<T>(string field) { return (T)(object)new AndroidJavaObject(className + "." + field); }
 	}
