@@ -81,10 +81,12 @@ public static class Player
 		return 0;
 	}
 
+	/// <summary>The active object whose path ends with PATH; PATH#N takes the N-th of them, from 0.</summary>
 	static GameObject Find(string path)
 	{
-		GameObject go = Engine.Roots().SelectMany(Subtree).FirstOrDefault(g => g.activeInHierarchy &&
-			(Engine.PathOf(g) == path || Engine.PathOf(g).EndsWith("/" + path)));
+		string[] pn = path.Split('#');
+		GameObject go = Engine.Roots().SelectMany(Subtree).Where(g => g.activeInHierarchy &&
+			(Engine.PathOf(g) == pn[0] || Engine.PathOf(g).EndsWith("/" + pn[0]))).Skip(pn.Length > 1 ? int.Parse(pn[1]) : 0).FirstOrDefault();
 		if (go == null) Console.WriteLine("no active object " + path);
 		return go;
 	}
