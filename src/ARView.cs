@@ -138,6 +138,7 @@ public class ARView : EventView
 			Common.plugin.ShowAlertMsg("对不起！系统版本过低，暂无法使用", "我知道了", 0);
 			return;
 		}
+		if (isRecording) stopRecord(); else startRecord();
 	}
 	
 	/// <summary>
