@@ -14,6 +14,7 @@ public class ConfigManager : MonoBehaviour
 	public Dictionary<string, Dictionary<string, SkinConfigVO>> SkinConfig = new Dictionary<string, Dictionary<string, SkinConfigVO>>();
 	public Dictionary<string, Dictionary<string, SkinColorConfigVO>> SkinColorConfig = new Dictionary<string, Dictionary<string, SkinColorConfigVO>>();
 	public Dictionary<string, Dictionary<string, SkinOrnamentConfigVO>> SkinOrnamentConfig = new Dictionary<string, Dictionary<string, SkinOrnamentConfigVO>>();
+	public Dictionary<string, PhotoInfoVO> photoConfig = new Dictionary<string, PhotoInfoVO>();
 
 	public void InitConfig()
 	{
@@ -55,6 +56,28 @@ public class ConfigManager : MonoBehaviour
 			ActionArConfigVO vo = new ActionArConfigVO();
 			vo.parse(row);
 			actionARConfig[vo.id] = vo;
+		}
+
+		AnimationInfoConfig.Clear();
+		foreach (string[] row in ReadRows("animation"))
+		{
+			AnimationInfoVO vo = new AnimationInfoVO();
+			vo.parse(row);
+			AnimationInfoConfig[vo.id] = vo;
+		}
+		foreach (string[] row in ReadRows("animationTimeLine"))
+		{
+			AnimationTimeLineVO vo = new AnimationTimeLineVO();
+			vo.parse(row);
+			AnimationInfoConfig[vo.id.ToString()].timeLine.Add(vo);
+		}
+
+		photoConfig.Clear();
+		foreach (string[] row in ReadRows("photo"))
+		{
+			PhotoInfoVO vo = new PhotoInfoVO();
+			vo.parse(row);
+			photoConfig[vo.id] = vo;
 		}
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Grid cell in the pinch panel showing one colour.
+/// Grid cell in the pinch panel showing one colour, named as the avatar shows it ("type_id").
 /// </summary>
 public class PinchPanelElementColorItem : MonoBehaviour
 {
@@ -10,5 +10,6 @@ public class PinchPanelElementColorItem : MonoBehaviour
 	public void setVO(SkinColorConfigVO _vo)
 	{
 		vo = _vo;
+		name = vo.type + "_" + vo.id;
 	}
 }

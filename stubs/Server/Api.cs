@@ -200,7 +200,8 @@ static class Api
                 if (face == null) return Msg(6);
                 Store.LastMatchPhoto = face;
                 var o = Msg(1);
-                o["skinlists"] = new JsonArray(Store.Catalogue.Select(id => (JsonNode)SkinJson(Store.Skins[id])).ToArray());
+                // Templates without an id: saving a matched skin adds one of the user's own.
+                o["skinlists"] = new JsonArray(Store.Catalogue.Select(id => { var j = SkinJson(Store.Skins[id]); j["id"] = ""; return (JsonNode)j; }).ToArray());
                 return o;
             }
             case "friend/getFriendList":
