@@ -76,8 +76,9 @@ public static class Player
 		}
 		StartScene.Build();
 		string line;
-		while ((line = Console.ReadLine()) != null)
-			if (!Execute(line)) break;
+		bool running = true;
+		while (running && (line = Console.ReadLine()) != null)
+			Engine.Call(() => running = Execute(line));
 		return 0;
 	}
 
