@@ -153,7 +153,7 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>Prints the active hierarchy: paths, labels, inputs, textures with size, toggles, sprites.</summary>
+	/// <summary>Prints the active hierarchy: paths, labels, inputs, textures with size, toggles, scales, sprites.</summary>
 	static void Screen(GameObject root)
 	{
 		if (root == null) return;
@@ -172,6 +172,8 @@ public static class Player
 			if (mesh != null) b.Append(" text=\"" + mesh.text + "\"");
 			if (tex != null) b.Append(tex.mainTexture == null ? " texture=none" : " texture=" + tex.mainTexture.width + "x" + tex.mainTexture.height);
 			if (toggle != null) b.Append(toggle.value ? " toggle=on" : " toggle=off");
+			Vector3 scale = g.transform.localScale;
+			if (scale.x != 1 || scale.y != 1) b.Append(" scale=" + scale.x + "x" + scale.y);
 			if (sprite != null) b.Append(" sprite=" + (sprite.atlas == null ? "-" : sprite.atlas.name) + "/" + sprite.spriteName);
 			Console.WriteLine(b.ToString());
 		}

@@ -57,7 +57,7 @@ public class MoePhotoTests
 	{
 		using Session s = new Session();
 		string output = Run(s, "click MoePhotoPanel/cardBtn", "wait 1", "screen SaveSharePanel", "click wxBtn", "click pyqBtn", "click qqBtn");
-		Assert.Contains("card texture=600x300", output);
+		Assert.Contains("card texture=600x300 scale=1x0.5", output);
 		byte[] png = File.ReadAllBytes(SavedPng(output, "600x300"));
 		Assert.Equal(300, png[22] << 8 | png[23]);
 	}
