@@ -11,7 +11,6 @@ public class EventDelegate
 	public EventDelegate(Callback call) { callback = call; }
 
 	public static void Set(List<EventDelegate> list, Callback call) { list.Clear(); list.Add(new EventDelegate(call)); }
-	public static void Add(List<EventDelegate> list, Callback call) { list.Add(new EventDelegate(call)); }
 	public static bool IsValid(List<EventDelegate> list) { return list != null && list.Count > 0; }
 	public static void Execute(List<EventDelegate> list)
 	{
@@ -180,8 +179,7 @@ public class TweenPosition : UITweener
 
 public class TweenAlpha : UITweener
 {
-	public float from = 1, to = 1, value = 1;
-	protected override void Apply(float f) { value = from + (to - from) * f; }
+	protected override void Apply(float f) { }
 }
 
 public class TweenRotation : UITweener

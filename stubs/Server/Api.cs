@@ -28,7 +28,6 @@ static class Store
     public static readonly Dictionary<string, byte[]> Faces = new();
     public static readonly List<Friend> Stars = new();
     public static readonly List<string> Catalogue = new();
-    public static byte[]? LastMatchPhoto;
     static int nextUser = 10000, nextSkin = 0, nextFriend = 50000;
 
     static Store()
@@ -198,7 +197,6 @@ static class Api
             case "upload/getMatchSkin":
             {
                 if (face == null) return Msg(6);
-                Store.LastMatchPhoto = face;
                 var o = Msg(1);
                 // Templates without an id: saving a matched skin adds one of the user's own.
                 o["skinlists"] = new JsonArray(Store.Catalogue.Select(id => { var j = SkinJson(Store.Skins[id]); j["id"] = ""; return (JsonNode)j; }).ToArray());

@@ -11,16 +11,11 @@ using strange.extensions.mediation.impl;
 using UnityEngine;
 
 [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-public class InjectAttribute : Attribute
-{
-	public object name;
-	public InjectAttribute() { }
-	public InjectAttribute(object name) { this.name = name; }
-}
+public class InjectAttribute : Attribute { }
 
-namespace strange.extensions.dispatcher.api { public interface IDispatcher { void Dispatch(object eventType); } }
+namespace strange.extensions.dispatcher.api { public interface IDispatcher { } }
 namespace strange.extensions.signal.impl { public class Signal { } }
-namespace strange.extensions.command.api { public interface ICommand { void Execute(); } }
+namespace strange.extensions.command.api { public interface ICommand { } }
 namespace strange.extensions.mediation.api { public interface IView { } }
 
 namespace strange.extensions.dispatcher.eventdispatcher.api
@@ -28,13 +23,12 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
 	public interface IEvent
 	{
 		object type { get; set; }
-		object target { get; set; }
 		object data { get; set; }
 	}
 	public delegate void EventCallback(IEvent payload);
 	public delegate void EmptyCallback();
 
-	public interface IEventDispatcher : strange.extensions.dispatcher.api.IDispatcher
+	public interface IEventDispatcher
 	{
 		void Dispatch(object eventType);
 		void Dispatch(object eventType, object data);
@@ -48,7 +42,6 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 	public class TmEvent : IEvent
 	{
 		public object type { get; set; }
-		public object target { get; set; }
 		public object data { get; set; }
 	}
 
@@ -61,7 +54,7 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 		public void Dispatch(object eventType) { Dispatch(eventType, null); }
 		public void Dispatch(object eventType, object data)
 		{
-			TmEvent e = new TmEvent { type = eventType, target = this, data = data };
+			TmEvent e = new TmEvent { type = eventType, data = data };
 			trigger?.Invoke(e);
 			foreach ((object key, Delegate cb) in listeners.ToList())
 			{
@@ -81,7 +74,7 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 
 namespace strange.extensions.command.impl
 {
-	public class EventCommand : strange.extensions.command.api.ICommand
+	public class EventCommand
 	{
 		public IEvent evt;
 		public IEventDispatcher dispatcher;
@@ -104,19 +97,17 @@ namespace strange.extensions.context.impl
 
 	public class Binding
 	{
-		internal Type key, value;
+		internal Type value;
 		internal object instance;
 		internal bool singleton;
 		public Binding To<T>() { value = typeof(T); return this; }
-		public Binding ToValue(object o) { instance = o; return this; }
 		public Binding ToSingleton() { singleton = true; return this; }
 	}
 
 	public class InjectionBinder
 	{
 		readonly Dictionary<Type, Binding> bindings = new Dictionary<Type, Binding>();
-		internal IEventDispatcher contextDispatcher;
-		public Binding Bind<T>() { Binding b = new Binding { key = typeof(T), value = typeof(T) }; bindings[typeof(T)] = b; return b; }
+		public Binding Bind<T>() { Binding b = new Binding { value = typeof(T) }; bindings[typeof(T)] = b; return b; }
 
 		public object GetInstance(Type t)
 		{
@@ -138,7 +129,6 @@ namespace strange.extensions.context.impl
 					InjectAttribute a = p.GetCustomAttribute<InjectAttribute>();
 					if (a == null || p.GetSetMethod(true) == null) continue;
 					object v = values.FirstOrDefault(x => p.PropertyType.IsInstanceOfType(x));
-					if (v == null && a.name != null && p.PropertyType == typeof(IEventDispatcher)) v = contextDispatcher;
 					p.SetValue(target, v ?? GetInstance(p.PropertyType));
 				}
 		}
@@ -205,7 +195,6 @@ namespace strange.extensions.context.impl
 	public class MVCSContext : IContext
 	{
 		public static MVCSContext firstContext;
-		public MonoBehaviour contextView;
 		public InjectionBinder injectionBinder = new InjectionBinder();
 		public CommandBinder commandBinder = new CommandBinder();
 		public MediationBinder mediationBinder = new MediationBinder();
@@ -214,11 +203,9 @@ namespace strange.extensions.context.impl
 		public MVCSContext(MonoBehaviour view, bool autoStartup = true)
 		{
 			if (firstContext == null) firstContext = this;
-			contextView = view;
 			EventDispatcher d = new EventDispatcher();
 			dispatcher = d;
 			d.trigger = commandBinder.Trigger;
-			injectionBinder.contextDispatcher = d;
 			commandBinder.injection = mediationBinder.injection = injectionBinder;
 			commandBinder.dispatcher = mediationBinder.dispatcher = d;
 			if (autoStartup) Start();
@@ -242,7 +229,7 @@ namespace strange.extensions.mediation.impl
 	/// Registers with the context of a ContextView above it when it wakes; a view with none above it
 	/// (a panel added under the UI layer) registers with the first context when it starts.
 	/// </summary>
-	public class View : MonoBehaviour, strange.extensions.mediation.api.IView
+	public class View : MonoBehaviour
 	{
 		internal bool registered;
 		internal EventMediator mediator;

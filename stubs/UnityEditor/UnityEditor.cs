@@ -8,8 +8,8 @@ using Claunia.PropertyList;
 
 namespace UnityEditor
 {
-	public enum BuildTarget { StandaloneOSX, iOS, Android }
-	[Flags] public enum BuildOptions { None = 0, Development = 1 }
+	public enum BuildTarget { iOS, Android }
+	[Flags] public enum BuildOptions { Development = 1 }
 
 	public static class BuildPipeline
 	{

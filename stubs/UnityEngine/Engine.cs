@@ -281,7 +281,6 @@ namespace UnityEngine
 		internal static double timeD;
 		public static float time { get { return (float)timeD; } }
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static int frameCount { get { return Engine.frame; } }
 		internal static void Advance(float dt) { timeD += dt; }
 	}
 

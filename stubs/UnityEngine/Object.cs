@@ -26,9 +26,7 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static void Destroy(Object o) { Engine.Destroy(o); }
-		public static void DestroyImmediate(Object o) { Engine.Destroy(o); }
 		public static Object Instantiate(Object original) { return Prefab.Instantiate((GameObject)original); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type t)
 		{
@@ -48,7 +46,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		internal Prefab.Node prefab;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool asset)
 		{
@@ -61,7 +58,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return _transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _active; } }
 		public bool activeInHierarchy
 		{
@@ -132,7 +128,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 	}
@@ -157,7 +152,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopRoutines(this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -167,14 +161,13 @@ namespace UnityEngine
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
 		public Vector3 localScale = new Vector3(1, 1, 1);
-		public Quaternion localRotation = Quaternion.identity;
 
 		public Transform parent
 		{
 			get { return _parent; }
 			set { SetParent(value); }
 		}
-		public void SetParent(Transform p, bool worldPositionStays = false)
+		public void SetParent(Transform p)
 		{
 			bool was = gameObject.activeInHierarchy;
 			if (_parent != null) _parent.children.Remove(this);
@@ -190,7 +183,6 @@ namespace UnityEngine
 			get { return _parent == null ? localPosition : _parent.position + localPosition; }
 			set { localPosition = _parent == null ? value : value - _parent.position; }
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 localEulerAngles;
 		public void Rotate(float x, float y, float z) { localEulerAngles = localEulerAngles + new Vector3(x, y, z); }
 		public int childCount { get { return children.Count; } }

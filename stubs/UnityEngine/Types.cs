@@ -18,21 +18,11 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-	}
-
-	public struct Quaternion
-	{
-		public float x, y, z, w;
-		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
 	}
 
 	public struct Rect
@@ -42,21 +32,14 @@ namespace UnityEngine
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
-	public struct Color
-	{
-		public float r, g, b, a;
-		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	}
-
 	public static class Mathf
 	{
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
-		public static float Abs(float f) { return Math.Abs(f); }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
 
 	/// <summary>Settings: UNITY_PLATFORM, UNITY_DATA_PATH, UNITY_PERSISTENT_DATA_PATH.</summary>
 	public static class Application
@@ -92,14 +75,11 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
 	}
 
 	public class Camera : Behaviour
 	{
 		public RenderTexture targetTexture;
-		public float orthographicSize = 1;
 		public static Camera main { get { return (Camera)Object.FindObjectOfType(typeof(Camera)); } }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
@@ -108,7 +88,7 @@ namespace UnityEngine
 
 	public class TextMesh : Component { public string text; }
 
-	public enum TextureFormat { ARGB32, RGB24, RGBA32 }
+	public enum TextureFormat { ARGB32 }
 
 	public class Texture : Object
 	{
@@ -192,7 +172,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Linear }
 
 	public class AudioClip : Object
 	{
@@ -223,7 +203,6 @@ namespace UnityEngine
 		public AudioRolloffMode rolloffMode;
 		double endsAt = -1;
 		public void Play() { endsAt = Time.timeD + (clip != null ? clip.length : 0); }
-		public void Stop() { endsAt = -1; }
 		public bool isPlaying { get { return Time.timeD < endsAt; } }
 	}
 }

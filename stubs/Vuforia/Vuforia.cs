@@ -8,7 +8,7 @@ namespace Vuforia
 	public class CameraDevice
 	{
 		public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK, CAMERA_FRONT }
-		public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_CONTINUOUSAUTO }
+		public enum FocusMode { FOCUS_MODE_CONTINUOUSAUTO }
 		public static readonly CameraDevice Instance = new CameraDevice();
 		CameraDirection direction = CameraDirection.CAMERA_DEFAULT;
 		public bool Init(CameraDirection d) { direction = d; Debug.Log("vuforia: camera " + d); return true; }
