@@ -19,66 +19,65 @@ public class ConfigManager : MonoBehaviour
 	public void InitConfig()
 	{
 		SkinConfig.Clear();
-		foreach (string[] row in ReadRows("skin"))
+		foreach (SkinConfigVO vo in Read<SkinConfigVO>("skin", (v, row) => v.parse(row)))
 		{
-			SkinConfigVO vo = new SkinConfigVO();
-			vo.parse(row);
 			Group(SkinConfig, vo.type)[vo.id] = vo;
 		}
 
 		SkinColorConfig.Clear();
-		foreach (string[] row in ReadRows("skinColor"))
+		foreach (SkinColorConfigVO vo in Read<SkinColorConfigVO>("skinColor", (v, row) => v.parse(row)))
 		{
-			SkinColorConfigVO vo = new SkinColorConfigVO();
-			vo.parse(row);
 			Group(SkinColorConfig, vo.type)[vo.id] = vo;
 		}
 
 		SkinOrnamentConfig.Clear();
-		foreach (string[] row in ReadRows("skinOrnament"))
+		foreach (SkinOrnamentConfigVO vo in Read<SkinOrnamentConfigVO>("skinOrnament", (v, row) => v.parse(row)))
 		{
-			SkinOrnamentConfigVO vo = new SkinOrnamentConfigVO();
-			vo.parse(row);
 			Group(SkinOrnamentConfig, vo.type)[vo.id] = vo;
 		}
 
 		actionConfig.Clear();
-		foreach (string[] row in ReadRows("action"))
+		foreach (ActionConfigVO vo in Read<ActionConfigVO>("action", (v, row) => v.parse(row)))
 		{
-			ActionConfigVO vo = new ActionConfigVO();
-			vo.parse(row);
 			actionConfig[vo.id] = vo;
 		}
 
 		actionARConfig.Clear();
-		foreach (string[] row in ReadRows("actionAR"))
+		foreach (ActionArConfigVO vo in Read<ActionArConfigVO>("actionAR", (v, row) => v.parse(row)))
 		{
-			ActionArConfigVO vo = new ActionArConfigVO();
-			vo.parse(row);
 			actionARConfig[vo.id] = vo;
 		}
 
 		AnimationInfoConfig.Clear();
-		foreach (string[] row in ReadRows("animation"))
+		foreach (AnimationInfoVO vo in Read<AnimationInfoVO>("animation", (v, row) => v.parse(row)))
 		{
-			AnimationInfoVO vo = new AnimationInfoVO();
-			vo.parse(row);
 			AnimationInfoConfig[vo.id] = vo;
 		}
-		foreach (string[] row in ReadRows("animationTimeLine"))
+		foreach (AnimationTimeLineVO vo in Read<AnimationTimeLineVO>("animationTimeLine", (v, row) => v.parse(row)))
 		{
-			AnimationTimeLineVO vo = new AnimationTimeLineVO();
-			vo.parse(row);
 			AnimationInfoConfig[vo.id.ToString()].timeLine.Add(vo);
 		}
 
 		photoConfig.Clear();
-		foreach (string[] row in ReadRows("photo"))
+		foreach (PhotoInfoVO vo in Read<PhotoInfoVO>("photo", (v, row) => v.parse(row)))
 		{
-			PhotoInfoVO vo = new PhotoInfoVO();
-			vo.parse(row);
 			photoConfig[vo.id] = vo;
 		}
+	}
+
+	/// <summary>
+	/// One VO a row of version/config/name.csv.
+	/// </summary>
+	static List<T> Read<T>(string name, System.Action<T, string[]> parse) where T : new()
+	{
+		List<T> list = new List<T>();
+		foreach (string[] row in ReadRows(name))
+		{
+			T vo = new T();
+			parse(vo, row);
+			list.Add(vo);
+		}
+		return list;
 	}
 
 	static Dictionary<string, T> Group<T>(Dictionary<string, Dictionary<string, T>> dic, string type)
@@ -93,7 +92,7 @@ public class ConfigManager : MonoBehaviour
 	/// <summary>
 	/// The rows of version/config/name.csv without its header; none while the file is missing.
 	/// </summary>
-	public static List<string[]> ReadRows(string name)
+	static List<string[]> ReadRows(string name)
 	{
 		List<string[]> rows = new List<string[]>();
 		string folder = Application.platform == RuntimePlatform.OSXEditor ? Application.dataPath : Application.persistentDataPath;
