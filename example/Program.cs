@@ -153,7 +153,10 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>Prints the active hierarchy: paths, labels, inputs, textures with size, toggles, scales, sprites.</summary>
+	/// <summary>
+	/// Prints the active hierarchy: paths, labels, inputs, textures with size, toggles, scales, sprites,
+	/// positions and turns other than none.
+	/// </summary>
 	static void Screen(GameObject root)
 	{
 		if (root == null) return;
@@ -175,6 +178,9 @@ public static class Player
 			Vector3 scale = g.transform.localScale;
 			if (scale.x != 1 || scale.y != 1) b.Append(" scale=" + scale.x + "x" + scale.y);
 			if (sprite != null) b.Append(" sprite=" + (sprite.atlas == null ? "-" : sprite.atlas.name) + "/" + sprite.spriteName);
+			Vector3 at = g.transform.localPosition;
+			if (at.x != 0 || at.y != 0 || at.z != 0) b.Append(" at=" + at.x + "," + at.y + "," + at.z);
+			if (g.transform.localEulerAngles.y != 0) b.Append(" turn=" + g.transform.localEulerAngles.y);
 			Console.WriteLine(b.ToString());
 		}
 	}

@@ -24,7 +24,7 @@ public class MainPanelMediator : EventMediator
 	}
 
 	/// <summary>
-	/// Shows the user's avatar and brings it and Tom to life; a user with no skin yet starts the
+	/// Shows the user's avatar whole, at its place, and brings it and Tom to life; a user with no skin yet starts the
 	/// newcomer's path in the pinch panel instead; with a skin that path is over.
 	/// </summary>
 	void OnShow()
@@ -38,6 +38,7 @@ public class MainPanelMediator : EventMediator
 			return;
 		}
 		Common.ui.newBie = 0;
+		Common.avatar.ResetMainAvatarPosition(0.4f);
 		Common.plugin.tomEnable = true;
 		Common.plugin.StartTom();
 		Common.action.giveMainAvatarLive(true);

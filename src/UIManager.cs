@@ -127,6 +127,7 @@ public class UIManager : MonoBehaviour {
 		if (panelDic.ContainsKey (name)) {
 
 			go = panelDic[name];
+			foreach (TweenPosition pending in go.GetComponents<TweenPosition>()) pending.enabled = false;
 			NGUITools.SetActive(go, true);
 
 		} else {

@@ -30,11 +30,13 @@ public class FaceDetectorTests
 	}
 
 	[Fact]
-	public void APhotoTheServerCannotTakeClosesThePanel()
+	public void APhotoTheServerCannotTakeReturnsToThePinchPanel()
 	{
 		using Session s = new Session();
 		string output = Match(s, new byte[0], "screen");
 		Assert.Contains("OnGetMatchSkinSucc -> result: {\"msg\":6}", output);
-		Assert.DoesNotContain("FaceDetectorPanel", output.Substring(output.LastIndexOf("> screen")));
+		string screen = output.Substring(output.LastIndexOf("> screen"));
+		Assert.DoesNotContain("FaceDetectorPanel", screen);
+		Assert.Contains("uiLayer/PinchPanel/photoBtn", screen);
 	}
 }

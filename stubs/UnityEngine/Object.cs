@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -90,6 +91,7 @@ namespace UnityEngine
 			foreach (Component c in components) if (t.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
+		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>()
 		{
 			foreach (GameObject go in Engine.Subtree(this))
