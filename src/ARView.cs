@@ -126,7 +126,7 @@ public class ARView : EventView
 	
 	/// <summary>
 	/// Checks the Android API level (parsed as int, throws on non-numeric) and warns below 18; at
-	/// 18 and up nothing else happens.
+	/// 18 and up it starts recording, or stops the recording running.
 	/// </summary>
 	private void OnRecordBtn(GameObject go)
 	{

@@ -50,11 +50,16 @@ public class ActionManager : MonoBehaviour
 	public void MainAvatarStartSpeak() { PlayMainAvatar("speak", false); }
 	public void MainAvatarStopSpeak() { PlayMainAvatarDaiji(); }
 	/// <summary>
-	/// The tab without a VO brings the AR avatar back to its idle action.
+	/// The tab without a VO brings the AR avatar back to its idle action; with no avatar on the
+	/// marker nothing plays.
 	/// </summary>
 	public void PlayARAction(ActionArConfigVO vo)
 	{
 		Avatar avatar = Common.avatar.avatar;
+		if (avatar == null)
+		{
+			return;
+		}
 		ActionConfigVO action = getActionConfigVOBySexAndType(avatar.curSkinInfoVO.sex, "daiji", false);
 		if (vo != null)
 		{
@@ -65,14 +70,20 @@ public class ActionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Nothing plays while the action config is not loaded yet.
+	/// Plays on the avatar shown (the main one, or in AR the one on the marker) with its own skin's
+	/// sex. Nothing plays with no avatar shown or while the action config is not loaded yet.
 	/// </summary>
 	void PlayMainAvatar(string type, bool isRandom)
 	{
-		ActionConfigVO vo = getActionConfigVOBySexAndType(Common.avatar.mainSkinInfoVO.sex, type, isRandom);
+		Avatar avatar = Common.avatar.avatar;
+		if (avatar == null)
+		{
+			return;
+		}
+		ActionConfigVO vo = getActionConfigVOBySexAndType(avatar.curSkinInfoVO.sex, type, isRandom);
 		if (vo != null)
 		{
-			Common.avatar.mainAvatar.PlayAction(vo);
+			avatar.PlayAction(vo);
 		}
 	}
 

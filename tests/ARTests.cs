@@ -13,20 +13,23 @@ public class ARTests
 	}
 
 	[Fact]
-	public void FoundTargetShowsTheFriendsAvatarAndLostTakesItAway()
+	public void FoundTargetShowsTheFriendsAvatarWinkingAndLostTakesItAway()
 	{
 		using Session s = new Session();
 		s.SeedUser("13800000001");
 		string[] parts = Run(s, "screen ARPanel", "screen AR", "send ImageTarget SetStatus TRACKED", "wait 0.5", "screen ARPanel", "screen ImageTarget",
-			"send ImageTarget SetStatus NOT_FOUND", "wait 0.5", "screen ARPanel", "screen ImageTarget").Split("> send ImageTarget SetStatus ");
+			"send ImageTarget SetStatus NOT_FOUND", "wait 0.5", "screen ARPanel", "screen ImageTarget", "click ARActionElement").Split("> send ImageTarget SetStatus ");
 		Assert.Contains("maskView", parts[0]);
 		Assert.Contains("nameMask/tf text=\"萌星阿喵\"", parts[0]);
 		Assert.Contains("native: _StartTom", parts[1]);
 		Assert.DoesNotContain("maskView", parts[1]);
 		Assert.Contains("avatarObject/Avatar/shenti_nan/shenti_nan_2", parts[1]);
+		// the girl user's summoned boy winks with his own clip
+		Assert.Contains("Avatar -> PlayAction: nan_wink", parts[1]);
 		Assert.Contains("native: _StopTom", parts[2]);
 		Assert.Contains("maskView", parts[2]);
 		Assert.DoesNotContain("avatarObject/Avatar", parts[2]);
+		Assert.DoesNotContain("Exception", parts[2]);
 	}
 
 	[Fact]
