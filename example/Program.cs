@@ -155,7 +155,7 @@ public static class Player
 
 	/// <summary>
 	/// Prints the active hierarchy: paths, labels, inputs, textures with size, toggles, scales, sprites,
-	/// positions and turns other than none.
+	/// tints other than white, positions and turns other than none.
 	/// </summary>
 	static void Screen(GameObject root)
 	{
@@ -178,6 +178,9 @@ public static class Player
 			Vector3 scale = g.transform.localScale;
 			if (scale.x != 1 || scale.y != 1) b.Append(" scale=" + scale.x + "x" + scale.y);
 			if (sprite != null) b.Append(" sprite=" + (sprite.atlas == null ? "-" : sprite.atlas.name) + "/" + sprite.spriteName);
+			UIWidget widget = g.GetComponent<UIWidget>();
+			if (widget != null && (widget.color.r != 1 || widget.color.g != 1 || widget.color.b != 1))
+				b.Append(" color=" + string.Concat(new[] { widget.color.r, widget.color.g, widget.color.b }.Select(v => ((int)Math.Round(v * 255)).ToString("x2"))));
 			Vector3 at = g.transform.localPosition;
 			if (at.x != 0 || at.y != 0 || at.z != 0) b.Append(" at=" + at.x + "," + at.y + "," + at.z);
 			if (g.transform.localEulerAngles.y != 0) b.Append(" turn=" + g.transform.localEulerAngles.y);

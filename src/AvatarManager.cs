@@ -20,7 +20,7 @@ public class AvatarManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Null shows the default skin: a boy with every part and colour "1" and no ornaments. An open
+	/// Null shows the default skin: a girl with every part and colour "1" and no ornaments. An open
 	/// pinch panel follows a change of sex.
 	/// </summary>
 	public void showAvatar(SkinInfoVO vo)
@@ -33,7 +33,7 @@ public class AvatarManager : MonoBehaviour
 				f.SetValue(vo, "1");
 			}
 			vo.id = vo.huzi = vo.glass = vo.toushi = vo.maozi = string.Empty;
-			vo.sex = "nan";
+			vo.sex = "nv";
 		}
 		string sex = mainSkinInfoVO == null ? null : mainSkinInfoVO.sex;
 		// The AR panel points avatar at its own avatar; showing always means the main one.

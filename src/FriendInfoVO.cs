@@ -1,7 +1,8 @@
 using LitJson;
 
 /// <summary>
-/// A friend: status "0" has no avatar yet, "1" has one (skinid).
+/// A friend: status "1" is a user with an avatar of their own (skinid); "0" a contact whose avatar
+/// the user makes (skinid once it is saved).
 /// </summary>
 public class FriendInfoVO
 {

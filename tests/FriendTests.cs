@@ -46,17 +46,25 @@ public class FriendTests
 	}
 
 	[Fact]
-	public void JudgingANewContactOpensPinchAndSavingAddsHimToTheList()
+	public void JudgingANewContactOpensPinchAndSavingAddsHimToTheListThenHisAvatarIsEditedAgain()
 	{
 		using Session s = new Session();
 		s.SeedUser("13800000001");
-		string[] screens = s.Run(AddContacts("李四:13900000002").Concat(new[] { "click PinchPanel/saveBtn", "wait 2",
-			"click FriendAddPanel/backBtn", "wait 1", "screen" }).ToArray()).Split("> screen");
+		string[] screens = s.Run(AddContacts("李四:13900000002").Concat(new[] { "click tab_1", "wait 0.1", "click ElementDetailItem#2",
+			"click PinchPanel/saveBtn", "wait 2", "click FriendAddPanel/backBtn", "wait 1", "screen" }).ToArray()).Split("> screen");
 
-		Assert.Contains("uiLayer/PinchPanel", screens[2]);
+		Assert.Contains("uiLayer/PinchPanel/tab_nv toggle=on", screens[2]);
 		Assert.DoesNotContain("FriendListPanel", screens[2]);
 		string list = screens[3].Substring(screens[3].IndexOf("手机好友"));
 		Assert.Contains("FriendItem/face texture=256x256\n", list);
 		Assert.Contains("FriendItem/txtName label=\"李四\"", list);
+		Assert.Contains("FriendItem/nieren_btn", list);
+
+		// judged again, the saved girl is loaded, edited and saved; the list's pinch button loads the change
+		screens = s.Run(AddContacts("李四:13900000002").Concat(new[] { "screen Main", "click tab_1", "wait 0.1", "click ElementDetailItem#1",
+			"click PinchPanel/saveBtn", "wait 2", "click FriendAddPanel/backBtn", "wait 1", "click FriendItem/nieren_btn", "wait 1", "screen Main" }).ToArray()).Split("> screen");
+		Assert.Contains("uiLayer/PinchPanel/tab_nv toggle=on", screens[2]);
+		Assert.Contains("Avatar/toufa_nv/toufa_nv_3", screens[3]);
+		Assert.Contains("Avatar/toufa_nv/toufa_nv_2", screens[4]);
 	}
 }

@@ -28,7 +28,8 @@ public class MainPanelTests
 		s.SeedUser("13800000001", withSkin: false);
 		string output = s.Run(Session.LogIn.Concat(new[] { "screen", "screen Main" }).ToArray());
 		Assert.Contains("uiLayer/PinchPanel/NewB2Mask1", output);
-		Assert.Contains("Avatar/toufa_nan/toufa_nan_1", output);
+		Assert.Contains("PinchPanel/tab_nv toggle=on", output);
+		Assert.Contains("Avatar/toufa_nv/toufa_nv_1", output);
 		Assert.DoesNotContain("uiLayer/MainPanel", output);
 		Assert.DoesNotContain("_StartTom", output);
 	}

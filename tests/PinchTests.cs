@@ -9,10 +9,11 @@ public class PinchTests
 		using Session s = new Session();
 		s.SeedUser("13800000001", withSkin: false);
 		string output = s.Run(Session.LogIn.Concat(new[] {
-			"click tab_1", "click ElementDetailItem", "click tab_2", "wait 0.1", "click toufa_color_3", "click tab_7", "wait 0.1", "click yanjing_color_2", "screen Main",
+			"click tab_nan", "wait 0.1", "click tab_1", "click ElementDetailItem", "click tab_2", "wait 0.1", "screen elementDetailTable", "click toufa_color_3", "click tab_7", "wait 0.1", "click yanjing_color_2", "screen Main",
 			"click tab_nv", "wait 0.1", "screen Main", "drag 100 600 300 600",
 			"click tab_13", "wait 0.1", "click ElementDetailItem#3", "screen Main", "click ElementDetailItem#1", "screen Main" }).ToArray());
 		string[] screens = output.Split("> screen Main");
+		Assert.Contains("toufa_color_3/img sprite=-/ color=e0c068", screens[0]);
 		Assert.DoesNotContain("Avatar/toufa_nan", screens[1]);
 		Assert.Contains("Avatar/yanjing sprite=-/yanjing_color_2", screens[1]);
 		Assert.Contains("Avatar/toufa_nv sprite=-/toufa_color_3", screens[2]);
@@ -35,7 +36,7 @@ public class PinchTests
 		Assert.True(output.IndexOf("OnAddSkinInfoSucc") < output.IndexOf("OnModifySkinInfoByIdSucc"));
 		Assert.Equal(2, output.Split("OnSaveFaceImageSucc:result{\"msg\":1}").Length - 1);
 		string again = s.Run(Session.LogIn.Append("screen Main").ToArray());
-		Assert.Contains("Avatar/toufa_nan sprite=-/toufa_color_3", again);
-		Assert.Contains("Avatar/shenti_nan sprite=-/shenti_color_2", again);
+		Assert.Contains("Avatar/toufa_nv sprite=-/toufa_color_3", again);
+		Assert.Contains("Avatar/shenti_nv sprite=-/shenti_color_2", again);
 	}
 }

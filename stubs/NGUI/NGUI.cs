@@ -33,6 +33,7 @@ public class UIWidget : MonoBehaviour
 {
 	public int width = 100;
 	public int height = 100;
+	public Color color = Color.white;
 	public Vector2 localSize { get { return new Vector2(width, height); } }
 }
 

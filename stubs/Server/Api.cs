@@ -244,11 +244,11 @@ static class Api
                 var f = u.Friends.Find(x => x.Phone == phone);
                 if (f == null)
                 {
-                    if (!u.Pending.Remove(phone, out f)) f = new Friend { Id = Store.NextFriend(), Name = phone };
+                    if (!u.Pending.Remove(phone, out f)) f = new Friend { Id = Store.NextFriend(), Name = phone, Status = "0" };
                     u.Friends.Add(f);
                 }
                 if (p("name") != "") f.Name = p("name");
-                f.Phone = phone; f.SkinId = s.Id; f.Status = "1";
+                f.Phone = phone; f.SkinId = s.Id;
                 return Msg(1, s.Id);
             }
         }

@@ -25,6 +25,13 @@ namespace UnityEngine
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
 	}
 
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
+		public static Color white { get { return new Color(1, 1, 1); } }
+	}
+
 	public struct Rect
 	{
 		public float x, y, width, height;
