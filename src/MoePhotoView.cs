@@ -43,14 +43,25 @@ public class MoePhotoView : EventView, IAvatarChoiceDelegate
 		dispatcher.Dispatch(SELF, tex);
 	}
 
+	/// <summary>
+	/// The friend's skin is asked for; until it arrives the old one is forgotten.
+	/// </summary>
 	public void ChoiceAvatarFriend(FriendInfoVO vo, Texture tex)
 	{
+		skin = null;
 		card.show(tex, vo.name);
 		dispatcher.Dispatch(FRIEND, vo);
 	}
 
+	/// <summary>
+	/// A row tapped before the chosen avatar's skin has arrived does nothing.
+	/// </summary>
 	void OnPhoto(PhotoInfoVO vo)
 	{
+		if (skin == null)
+		{
+			return;
+		}
 		vo.skin = skin;
 		dispatcher.Dispatch(SAVE, vo);
 	}
