@@ -15,16 +15,16 @@ public class OptionTests
 	}
 
 	[Fact]
-	public void NicknameChangeRefusesThePlaceholderAndShowsTheNewName()
+	public void NicknameChangeRefusesAnEmptiedFieldAndShowsTheNewName()
 	{
 		using Session s = new Session();
 		s.SeedUser("13800000001");
 		string output = s.Run(Session.LogIn.Concat(Options).Concat(new[]
 		{
-			"click modifyNameBtn", "wait 0.5", "click SetModifyNamePanel/submitBtn", "wait 0.5", "screen",
+			"click modifyNameBtn", "wait 0.5", "type SetModifyNamePanel/input 小", "type SetModifyNamePanel/input", "click SetModifyNamePanel/submitBtn", "wait 0.5", "screen",
 			"type SetModifyNamePanel/input 小萌", "click SetModifyNamePanel/submitBtn", "wait 1", "screen",
 		}).ToArray());
-		Assert.DoesNotContain("modifyNickName", output.Split("> type")[0]);
+		Assert.DoesNotContain("modifyNickName", output.Split("> type SetModifyNamePanel/input 小萌")[0]);
 		Assert.Contains("uiLayer/SetModifyNamePanel/input/txtNickName label=\"请输入您的昵称\"", Screen(output, 1));
 		Assert.Contains("OnModifyNickNameSucc:result{\"msg\":1}", output);
 		Assert.Contains("uiLayer/SetMainPanel/name label=\"小萌\"", Screen(output, 2));

@@ -74,14 +74,22 @@ public class UIInput : MonoBehaviour
 	public bool isSelected;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	string _value = "";
-	/// <summary>Setting the value shows it on the label and calls onChange, as typing does.</summary>
+	string defaultText;
+	/// <summary>
+	/// Setting the value shows it on the label and calls onChange, as typing does; an empty value
+	/// shows the label's first text, the default.
+	/// </summary>
 	public string value
 	{
 		get { return _value; }
 		set
 		{
 			_value = value ?? "";
-			if (label != null) label.text = _value;
+			if (label != null)
+			{
+				if (defaultText == null) defaultText = label.text;
+				label.text = _value == "" ? defaultText : _value;
+			}
 			EventDelegate.Execute(onChange);
 		}
 	}
