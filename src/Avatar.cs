@@ -76,6 +76,23 @@ public class Avatar : MonoBehaviour
 		return (GameObject)Common.asset.Load<GameObject>(part, part + "_" + model, part, false);
 	}
 
+	/// <summary>
+	/// What the avatar's camera sees, rendered into a texture of the given size.
+	/// </summary>
+	public Texture2D Render(int width, int height)
+	{
+		RenderTexture rt = new RenderTexture(width, height, 24);
+		headCamera.targetTexture = rt;
+		headCamera.Render();
+		RenderTexture.active = rt;
+		Texture2D tex = new Texture2D(width, height);
+		tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
+		tex.Apply();
+		RenderTexture.active = null;
+		headCamera.targetTexture = null;
+		return tex;
+	}
+
 	public void PlayAction(ActionConfigVO vo)
 	{
 		Debug.Log("Avatar -> PlayAction: " + vo.clip);

@@ -96,16 +96,7 @@ public class AvatarManager : MonoBehaviour
 	IEnumerator ISnap(Action<Texture2D> back)
 	{
 		yield return new WaitForEndOfFrame();
-		RenderTexture rt = new RenderTexture(HEAD_SIZE, HEAD_SIZE, 24);
-		mainAvatar.headCamera.targetTexture = rt;
-		mainAvatar.headCamera.Render();
-		RenderTexture.active = rt;
-		Texture2D tex = new Texture2D(HEAD_SIZE, HEAD_SIZE);
-		tex.ReadPixels(new Rect(0, 0, HEAD_SIZE, HEAD_SIZE), 0, 0);
-		tex.Apply();
-		RenderTexture.active = null;
-		mainAvatar.headCamera.targetTexture = null;
-		back(tex);
+		back(mainAvatar.Render(HEAD_SIZE, HEAD_SIZE));
 	}
 
 	public void UpdateAvatarSex(string sex)

@@ -18,15 +18,7 @@ public class PhotoManager : MonoBehaviour
 		avatar.parseSkinInfoVO(vo.skin, false);
 		yield return new WaitForEndOfFrame();
 		UIWidget widget = panel.GetComponent<UIWidget>();
-		RenderTexture rt = new RenderTexture(widget.width, widget.height, 24);
-		avatar.headCamera.targetTexture = rt;
-		avatar.headCamera.Render();
-		RenderTexture.active = rt;
-		Texture2D tex = new Texture2D(widget.width, widget.height);
-		tex.ReadPixels(new Rect(0, 0, widget.width, widget.height), 0, 0);
-		tex.Apply();
-		RenderTexture.active = null;
-		avatar.headCamera.targetTexture = null;
+		Texture2D tex = avatar.Render(widget.width, widget.height);
 		Debug.Log("PhotoManager -> photo " + vo.id + " drawn with skin " + avatar.curSkinInfoVO.id);
 		Destroy(avatar.gameObject);
 		panel.GetComponent<SaveSharePhoto>().drawSucc(tex);
