@@ -92,14 +92,6 @@ public class AnimationFactory : MonoBehaviour
 		}
 		Debug.Log(log);
 
-		RenderTexture rt = new RenderTexture(SIZE, SIZE, 24);
-		cam.targetTexture = rt;
-		cam.Render();
-		RenderTexture.active = rt;
-		Texture2D tex = new Texture2D(SIZE, SIZE);
-		tex.ReadPixels(new Rect(0, 0, SIZE, SIZE), 0, 0);
-		tex.Apply();
-		RenderTexture.active = null;
-		return tex;
+		return Avatar.Render(cam, SIZE, SIZE);
 	}
 }

@@ -81,15 +81,24 @@ public class Avatar : MonoBehaviour
 	/// </summary>
 	public Texture2D Render(int width, int height)
 	{
+		Texture2D tex = Render(headCamera, width, height);
+		headCamera.targetTexture = null;
+		return tex;
+	}
+
+	/// <summary>
+	/// What a camera sees, rendered into a texture of the given size; the camera is left drawing into it.
+	/// </summary>
+	public static Texture2D Render(Camera cam, int width, int height)
+	{
 		RenderTexture rt = new RenderTexture(width, height, 24);
-		headCamera.targetTexture = rt;
-		headCamera.Render();
+		cam.targetTexture = rt;
+		cam.Render();
 		RenderTexture.active = rt;
 		Texture2D tex = new Texture2D(width, height);
 		tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 		tex.Apply();
 		RenderTexture.active = null;
-		headCamera.targetTexture = null;
 		return tex;
 	}
 
