@@ -101,10 +101,10 @@ public class LoginPanelMediator : EventMediator
             qqpath = Application.persistentDataPath + "//qqToken.txt";
         }
         FileInfo fi = new FileInfo(qqpath);
-        sw = fi.CreateText();
         string str = Common.plugin.tencentOAuth;
         if (str != string.Empty)
         {
+            sw = fi.CreateText();
             string[] qqAut = str.Split(',');
             UserInfoVO vo = new UserInfoVO();
             vo.parseByQQConfig(qqAut);

@@ -228,6 +228,7 @@ public class PluginManager : MonoBehaviour {
 		isCancel = true;
 
 		loginView = view;
+		setupView = null;
 		_GetQQOAuth ();
 	}
 
@@ -257,6 +258,7 @@ public class PluginManager : MonoBehaviour {
 
 		Debug.Log ("returnMsg received");
 		tencentOAuth = returnMsg;
+		isCancel = false;
 
 		if (setupView != null) {
 			setupView.onQQBind();
@@ -535,6 +537,7 @@ public class PluginManager : MonoBehaviour {
 		yield return www;
 		if (www.error != null) {
             Debug.Log ("IPlayTom->error: " + www.error);
+			www.Dispose ();
 		} else {
 			Debug.Log ("IPlayTom->succ: "+www.audioClip);
 			yield return new WaitForSeconds (0.5f);

@@ -66,12 +66,15 @@ public class SetupPanelMediator : EventMediator {
 
 			userModel.BindQQ (infoVO);
 		
+			sw = t.CreateText();
 			sw.WriteLine(infoVO.token + "," + infoVO.openId + "," + infoVO.expirationDate + "," + infoVO.deviceid);
 			sw.Close();
 			sw.Dispose();	
 		}
 		else
 		{
+			sw.Close();
+			sw.Dispose();
 						Common.plugin.BindingQQ(view);
 
 		}
@@ -95,6 +98,11 @@ public class SetupPanelMediator : EventMediator {
 		if(infoVO != null && infoVO.nickname != string.Empty)
 		{
 			view.initPanel(infoVO.nickname);
+		}
+
+		if(infoVO == null)
+		{
+			return;
 		}
 
 		if(infoVO.token != string.Empty)

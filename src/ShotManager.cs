@@ -101,6 +101,15 @@ public class ShotManager : MonoBehaviour {
 		{
 			return false;
 		}
+		// A file still held open by its writer cannot be opened alone yet.
+		try
+		{
+			fi.Open(FileMode.Open, FileAccess.Read, FileShare.None).Close();
+		}
+		catch (IOException)
+		{
+			return false;
+		}
 		return true;
 	}
 

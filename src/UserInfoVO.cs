@@ -20,6 +20,11 @@ public class UserInfoVO
 
 	}
 
+	public UserInfoVO Clone()
+	{
+		return (UserInfoVO)MemberwiseClone();
+	}
+
 	public void parse(JsonData data)
 	{
 		id = data["id"].ToString();

@@ -106,7 +106,7 @@ public class UserModel : IUserModel
         param.Add("deviceid", vo.deviceid);
 
         // Set New
-        _newUserInfoVO = _curUserInfoVO;
+        _newUserInfoVO = _curUserInfoVO.Clone();
         _newUserInfoVO.token = vo.token;
         _newUserInfoVO.openId = vo.openId;
         _newUserInfoVO.expirationDate = vo.expirationDate;
@@ -323,7 +323,7 @@ public class UserModel : IUserModel
         param.Add("nickname", nickname);
 
         // Set New
-        _newUserInfoVO = _curUserInfoVO;
+        _newUserInfoVO = _curUserInfoVO.Clone();
         _newUserInfoVO.nickname = nickname;
 
         Common.call.Post("user/modifyNickName", param, OnModifyNickNameSucc);

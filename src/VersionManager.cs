@@ -264,9 +264,9 @@ public class VersionManager : MonoBehaviour {
 
 		downloadBundleIndex = 0;
 
-		updateNextBundle ();
-
 		view.ShowDownloadBundle ();
+
+		updateNextBundle ();
 		
 	}
 

@@ -32,7 +32,11 @@ public class iOSBuid
 
             // Set LSApplicationQueriesSchemes in Xcode plist
             var buildKey = "LSApplicationQueriesSchemes";
-            rootDict.SetString(buildKey, "sinaweibohdsso, sinaweibo, mqq, wtloginmqq2, weixin, wechat");
+            var schemes = rootDict.CreateArray(buildKey);
+            foreach (string scheme in "sinaweibohdsso, sinaweibo, mqq, wtloginmqq2, weixin, wechat".Split(new string[] { ", " }, StringSplitOptions.None))
+            {
+                schemes.AddString(scheme);
+            }
 
             var basebandKey = "CADisableMinimumFrameDurationOnPhone";
             rootDict.SetBoolean(basebandKey, true);

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Claunia.PropertyList;
 using UnityEditor;
 using Xunit;
@@ -30,7 +31,7 @@ public class IOSBuildTests
 		}
 		NSDictionary root = (NSDictionary)PropertyListParser.Parse(new FileInfo(Path.Combine(dir, "Info.plist")));
 		Assert.Equal("Kept", root["CFBundleName"].ToString());
-		Assert.Contains("weixin", root["LSApplicationQueriesSchemes"].ToString());
+		Assert.Equal(new[] { "sinaweibohdsso", "sinaweibo", "mqq", "wtloginmqq2", "weixin", "wechat" }, ((NSArray)root["LSApplicationQueriesSchemes"]).Select(o => o.ToString()));
 		Assert.True(((NSNumber)root["CADisableMinimumFrameDurationOnPhone"]).ToBool());
 		NSDictionary ats = (NSDictionary)root["NSAppTransportSecurity"];
 		Assert.True(((NSNumber)ats["NSAllowsArbitraryLoads"]).ToBool());

@@ -63,9 +63,13 @@ public class OptionTests
 		{
 			http.PostAsync("http://api.example/moe/api/user/modifyQQ", new FormUrlEncodedContent(new Dictionary<string, string> { ["id"] = id, ["openid"] = "oid1" })).Result.EnsureSuccessStatusCode();
 		}
-		string[] qq = Screen(s.Run(new[] { "wait 0.2", "click LoginPanel/btn1", "send Main GetTencentOAuthSucc tok,oid1,2099-01-01 00:00:00,dev", "wait 3" }.Concat(Options).Append("screen SetMainPanel").ToArray()), 1);
+		string output = s.Run(new[] { "wait 0.2", "click LoginPanel/btn1", "send Main GetTencentOAuthSucc tok,oid1,2099-01-01 00:00:00,dev", "wait 3" }.Concat(Options)
+			.Concat(new[] { "screen SetMainPanel", "click logoutBtn", "wait 0.5", "click LoginPanel/btn1" }).ToArray());
+		string[] qq = Screen(output, 1);
 		Assert.Contains("phoneCandelBtn", qq);
 		Assert.DoesNotContain("phoneTxtLogin", qq);
 		Assert.DoesNotContain("QQBtn", qq);
+		// logged out, the QQ button asks the phone for a token again
+		Assert.Equal(2, output.Split("native: _GetQQOAuth").Length - 1);
 	}
 }

@@ -59,6 +59,19 @@ namespace UnityEditor.iOS.Xcode
 			dict[key] = d;
 			return new PlistElementDict(d);
 		}
+		public PlistElementArray CreateArray(string key)
+		{
+			NSArray a = new NSArray();
+			dict[key] = a;
+			return new PlistElementArray(a);
+		}
+	}
+
+	public class PlistElementArray
+	{
+		internal NSArray array;
+		internal PlistElementArray(NSArray a) { array = a; }
+		public void AddString(string value) { array.Add(new NSString(value)); }
 	}
 
 	public class PlistDocument
