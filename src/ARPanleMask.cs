@@ -15,7 +15,7 @@ public class ARPanleMask : MonoBehaviour {
 
 	/// <summary>
 	/// isTop puts the object scale*dis pixels above the bottom edge. With scale 2 and dis 1130,
-	/// that is 2260. Otherwise the offset is subtracted from Screen.height*scale.
+	/// that is 2260. Otherwise it is scale*dis pixels below the top edge.
 	/// </summary>
 	private void adjustPosition(){
 
@@ -29,7 +29,7 @@ public class ARPanleMask : MonoBehaviour {
 			moveDown = scale * dis;
 
 		}else {
-			moveDown =  Screen.height *scale - scale * dis;
+			moveDown =  Screen.height - scale * dis;
 		}
 
 		

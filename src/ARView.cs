@@ -240,7 +240,7 @@ public class ARView : EventView
 			NGUITools.SetActive(selfTips, true);
 			NGUITools.SetActive(selfMask, true);
 			NGUITools.SetActive(maskView, false);
-			File.Create(path);
+			File.Create(path).Close();
 		}
 	}
 	

@@ -71,6 +71,7 @@ public class FriendListPanelView : EventView
 		string search = searchInput.transform.GetComponent<UIInput> ().value;
 		if (search == string.Empty || search == "搜索") {
 			initFriend(searchFriendlist);
+			return;
 		}
 		Dictionary<string,ArrayList> searchDic = new Dictionary<string,ArrayList> ();
 		searchDic.Clear ();

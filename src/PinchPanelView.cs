@@ -52,6 +52,7 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 		// on becoming visible.
 		if (Common.ui.newBie == 2 || viewShouldChangeNewBIeTo3)
 		{
+			viewShouldChangeNewBIeTo3 = false;
 			StartCoroutine(IBack());
 		}
 	}
@@ -595,9 +596,9 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 				// Only horizontal motion rotates, mirrored and scaled by speed and frame time; 10
 				// pixels at 20 and 0.016 s gives -3.2.
 				float x = Input.mousePosition.x - this._oldMousePosition.x;
-				this._oldMousePosition = Input.mousePosition;
 				Common.avatar.RotateMainAvatar(-x * this._moveSpeed * Time.deltaTime);
 			}
+			this._oldMousePosition = Input.mousePosition;
 		}
 	}
 

@@ -291,6 +291,10 @@ public class SkinModel : ISkinModel
 				_skinInfoList.Add(vo);
 			}
 		}
+		else if(_skinInfoList != null)
+		{
+			_skinInfoList.Clear();
+		}
 		dispatcher.Dispatch("SKIN_MATCH_SIMILAR_SUCC");
 
 		Debug.Log("OnGetMatchSkinSucc:result" + result);

@@ -166,12 +166,15 @@ public class UIManager : MonoBehaviour {
 			}
 			twPosition.PlayForward ();
 
+			GameObject panel = panelDic [name];
 			EventDelegate.Set (twPosition.onFinished, delegate {
 				if (destory) {
-					Destroy (panelDic [name]);
-					panelDic.Remove (name);
+					Destroy (panel);
+					if (panelDic.ContainsKey (name) && panelDic [name] == panel) {
+						panelDic.Remove (name);
+					}
 				} else {
-					NGUITools.SetActive (panelDic [name], false);
+					NGUITools.SetActive (panel, false);
 				}
 			});
 

@@ -34,11 +34,13 @@ public class MoePhotoTests
 		string output = Run(s, "screen MoePhotoPanel/card", "click MoePhotoPanel/avatarBtn", "wait 1", "screen AvatarChoicePanel/table",
 			"click AvatarChoicePanel/table/AvatarChoiceElement#2", "click MoePhotoPanel/table/1", "wait 1", "click MoePhotoPanel/table/1", "wait 1",
 			"click SaveSharePanel/backBtn", "wait 1", "click MoePhotoPanel/avatarBtn", "wait 1",
-			"click AvatarChoicePanel/table/AvatarChoiceElement", "wait 1", "screen MoePhotoPanel/card", "click MoePhotoPanel/table/1", "wait 1");
+			"click AvatarChoicePanel/table/AvatarChoiceElement", "wait 1", "screen MoePhotoPanel/card", "click MoePhotoPanel/table/1", "wait 1",
+			"click SaveSharePanel/backBtn", "wait 1", "click MoePhotoPanel/avatarBtn", "wait 1", "click AvatarChoicePanel/addFriendBtn", "wait 1", "screen");
 		string[] screens = output.Split("> screen");
 		Assert.Contains("nickname label=\"萌星阿喵\"", screens[1]);
 		Assert.Matches("用户0001(.|\n)*萌星阿喵(.|\n)*萌星阿汪", screens[2]);
 		Assert.Contains("nickname label=\"用户0001\"", screens[3]);
+		Assert.Contains("uiLayer/FriendAddPanel", screens[4]);
 		string friend = Regex.Match(output, "\"name\":\"萌星阿汪\",\"phone\":\"\",\"skinid\":\"(\\d+)\"").Groups[1].Value;
 		string self = Regex.Match(output, "\"skininfo\":\\{\"id\":\"(\\d+)\"").Groups[1].Value;
 		Assert.Equal(new[] { friend, self }, Regex.Matches(output, "PhotoManager -> photo 1 drawn with skin (\\d+)").Select(m => m.Groups[1].Value));
