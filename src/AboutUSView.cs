@@ -7,9 +7,6 @@ using strange.extensions.mediation.impl;
 public class AboutUSView : View
 {
 	public GameObject backBtn;
-	public AboutUSView()
-	{
-	}
 
 	private void Awake()
 	{

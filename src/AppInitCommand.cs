@@ -10,11 +10,6 @@ using strange.extensions.dispatcher.api;
 
 public class AppInitCommand : EventCommand {
 
-	public AppInitCommand()
-	{
-
-	}
-
 	/// <summary>
 	/// Only dispatches the login-panel event. Whatever listens for that name decides what appears.
 	/// </summary>

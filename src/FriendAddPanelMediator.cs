@@ -3,10 +3,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 
 public class FriendAddPanelMediator:EventMediator
 {
-	public FriendAddPanelMediator ()
-	{
-	}
-
 	[Inject]
 	public FriendAddPanelView view{ get; set;}
 

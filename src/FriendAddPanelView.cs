@@ -40,10 +40,6 @@ public class FriendAddPanelView : View
 	private int firstIndex = 0;
 	private int lastIndex = 0;
 	
-	public FriendAddPanelView ()
-	{
-	}
-
 	[Inject]
 	public IEventDispatcher dispatcher{ get; set;}
 

@@ -13,10 +13,6 @@ public class ModifyNameMediator : EventMediator
 	[Inject]
 	public IUserModel userModel { get; set; }
 
-	public ModifyNameMediator()
-	{
-	}
-
 	public void UpdateListener(bool toAdd)
 	{
 		this.view.dispatcher.UpdateListener(toAdd, ModifyNameView.SUBMIT, this.onSub);

@@ -10,10 +10,6 @@ public class ModifyNameView : View
 	public GameObject submitBtn;
 	public UILabel txtNickName;
 
-	public ModifyNameView()
-	{
-	}
-
 	[Inject]
 	public IEventDispatcher dispatcher { get; set; }
 

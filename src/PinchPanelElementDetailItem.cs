@@ -8,9 +8,6 @@ public class PinchPanelElementDetailItem : MonoBehaviour
 	public GameObject img;
 	public SkinConfigVO vo;
 	public SkinOrnamentConfigVO skinOrnamentConfig;
-	public PinchPanelElementDetailItem()
-	{
-	}
 
 	public void setVO(SkinConfigVO _vo = null)
 	{

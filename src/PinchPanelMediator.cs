@@ -16,8 +16,6 @@ public class PinchPanelMediator : EventMediator
 	[Inject]
 	public IFriendModel friendModel { get; set; }
 
-	public PinchPanelMediator() {}
-
 	/// <summary>
 	/// Called with true on register and false on remove, so each listener added here is also
 	/// removed.

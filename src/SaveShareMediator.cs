@@ -6,8 +6,6 @@ public class SaveShareMediator : EventMediator
 	[Inject]
 	public SaveShareView view { get; set; }
 
-	public SaveShareMediator() {}
-
 	/// <summary>
 	/// Empty because this view sends no events to listen for.
 	/// </summary>

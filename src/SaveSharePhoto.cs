@@ -7,9 +7,6 @@ public class SaveSharePhoto : MonoBehaviour
 {
 	public GameObject texture;
 	public GameObject tf;
-	public SaveSharePhoto()
-	{
-	}
 
 	public void setPhotoInfoVO(PhotoInfoVO vo)
 	{

@@ -20,8 +20,6 @@ public class SaveShareView : EventView
 	public string shareType;
 	private string sharePath;
 
-	public SaveShareView() {}
-
 	public void Init()
 	{
 		NGUITools.SetActive(this.card, false);

@@ -6,10 +6,6 @@ using strange.extensions.command.impl;
 /// </summary>
 public class ShowSaveSharePanelCommand : EventCommand
 {
-	public ShowSaveSharePanelCommand()
-	{
-	}
-
 	public override void Execute()
 	{
 		GameObject go = Common.ui.navigationPush("UI/SaveShare/SaveSharePanel");

@@ -12,9 +12,6 @@ public class SkinModel : ISkinModel
 	private List<SkinListVO> _skinList;
 	private List<SkinInfoVO> _skinInfoList;
 	private byte[] _curSkinFace;
-	public SkinModel()
-	{
-	}
 
 	[Inject]
 	public IEventDispatcher dispatcher{ get; set; }

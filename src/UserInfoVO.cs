@@ -15,11 +15,6 @@ public class UserInfoVO
 	public string openId = string.Empty;
 	public string expirationDate = string.Empty;
 
-	public UserInfoVO()
-	{
-
-	}
-
 	public UserInfoVO Clone()
 	{
 		return (UserInfoVO)MemberwiseClone();

@@ -13,10 +13,6 @@ public class UserModel : IUserModel
     // for update
     private UserInfoVO _newUserInfoVO;
 
-    public UserModel()
-    {
-    }
-
     [Inject]
     public IEventDispatcher dispatcher { get; set; }
 
