@@ -95,7 +95,6 @@ public class ARView : EventView
 	/// </summary>
 	private void OnNameTipsCb(GameObject go)
 	{	
-		bool val = true;
 		if (nameTipsCb.GetComponent<UIToggle>().value)
 		{
 			nameTipsCb.transform.Find("No").gameObject.SetActive(false);
@@ -105,7 +104,7 @@ public class ARView : EventView
 			nameTipsCb.transform.Find("No").gameObject.SetActive(true);
 		}
 		
-		Common.ar.ShowNameTips(nameTipsCb.GetComponent<UIToggle>().value == val);
+		Common.ar.ShowNameTips(nameTipsCb.GetComponent<UIToggle>().value);
 	}
 	
 	private void OnTabElementClick(GameObject go)
@@ -217,7 +216,7 @@ public class ARView : EventView
 		
 		
 		shotRect = new Rect(0, 114*bili, Screen.width, Screen.height-114*bili-236*bili);
-		Common.shot.CaptureScreenShotWithRectAndSave(shotRect);;
+		Common.shot.CaptureScreenShotWithRectAndSave(shotRect);
 	}
 	
 	/// <summary>

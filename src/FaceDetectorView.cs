@@ -83,11 +83,6 @@ public class FaceDetectorView : EventView, IAvatarManagerDelegate {
 	public void ShowSkinList(List<SkinInfoVO> list){
 		index = 0;
 		Common.action.giveMainAvatarLive(false);
-		ArrayList arr = new ArrayList();
-		foreach(SkinInfoVO vo in list){
-			arr.Add(vo);
-		}
-
 		skinInfoVOList = list;
 
 

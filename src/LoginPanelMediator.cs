@@ -83,8 +83,7 @@ public class LoginPanelMediator : EventMediator
     private void OnQQLogin(IEvent evt)
     {
         Debug.Log("On mediator QQLogin");
-        bool flag = (bool)evt.data;
-        if (flag)
+        if ((bool)evt.data)
         {
             userModel.QQLogin(view.uservo);
             return;

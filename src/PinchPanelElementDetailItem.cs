@@ -17,13 +17,13 @@ public class PinchPanelElementDetailItem : MonoBehaviour
 		// forms the sprite name with the type, so "2_5" of type "zui" gives atlas skin_2 and
 		// sprite "zui_5". A value without '_' throws on data[1].
 		string[] data = this.vo.img.Split(new char[] {'_'});
-		UIAtlas atlas = ((UIAtlas)Common.asset.Load<UIAtlas>("skin_" + data[0], "img", "img", true)) as UIAtlas;
+		UIAtlas atlas = (UIAtlas)Common.asset.Load<UIAtlas>("skin_" + data[0], "img", "img", true);
 		sprite.atlas = atlas;
 		// Model "9999" marks the "no part" entry and is drawn with the cancel sprite from skin_1,
 		// overriding the atlas set just above.
 		if (this.vo.model == "9999")
 		{
-			atlas = ((UIAtlas)Common.asset.Load<UIAtlas>("skin_1", "img", "img", true)) as UIAtlas;
+			atlas = (UIAtlas)Common.asset.Load<UIAtlas>("skin_1", "img", "img", true);
 			sprite.atlas = atlas;
 			sprite.spriteName = "cancel";
 		}
@@ -42,14 +42,14 @@ public class PinchPanelElementDetailItem : MonoBehaviour
 		// case.
 		if (this.skinOrnamentConfig.name == string.Empty)
 		{
-			atlas = ((UIAtlas)Common.asset.Load<UIAtlas>("skin_1", "img", "img", true)) as UIAtlas;
+			atlas = (UIAtlas)Common.asset.Load<UIAtlas>("skin_1", "img", "img", true);
 			sprite.atlas = atlas;
 			sprite.spriteName = "cancel";
 		}
 		else
 		{
 			string[] data = this.skinOrnamentConfig.img.Split(new char[] {'_'});
-			atlas = ((UIAtlas)Common.asset.Load<UIAtlas>("skin_" + data[0], "img", "img", true)) as UIAtlas;
+			atlas = (UIAtlas)Common.asset.Load<UIAtlas>("skin_" + data[0], "img", "img", true);
 			sprite.atlas = atlas;
 			sprite.spriteName = this.skinOrnamentConfig.type + "_" + data[1];
 		}

@@ -111,7 +111,7 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 		UIRoot myRoot = Object.FindObjectOfType<UIRoot>();
 		// Converts NGUI virtual pixels to screen pixels; with activeHeight 1136 on a 2272 pixel
 		// screen scale is 2.
-		float scale = (float)Screen.height / (float)(myRoot.activeHeight);
+		float scale = (float)Screen.height / myRoot.activeHeight;
 		// The drag area leaves out a 76-unit top bar and a 409-unit bottom panel; with scale 2 it
 		// starts at y 152 and is 2272 - 152 - 818 = 1302 pixels high.
 		this.touchRect = new Rect(0, 76 * scale, Screen.width, Screen.height - 76 * scale - 409 * scale);
@@ -381,8 +381,8 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 		this.curSkinColorConfigVODic = Common.config.SkinColorConfig[name];
 		foreach (KeyValuePair<string, SkinColorConfigVO> kvp in curSkinColorConfigVODic)
 		{
-			object prefab = Resources.Load("UI/Pinch/ElementColorItem") as GameObject;
-			GameObject item = NGUITools.AddChild(elementDetailTable, prefab as GameObject);
+			GameObject prefab = Resources.Load("UI/Pinch/ElementColorItem") as GameObject;
+			GameObject item = NGUITools.AddChild(elementDetailTable, prefab);
 			UIEventListener.Get(item).onClick += onElementColorClick;
 			PinchPanelElementColorItem _item = item.GetComponent<PinchPanelElementColorItem>();
 			SkinColorConfigVO vo = kvp.Value;
@@ -431,11 +431,11 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 		}
 
 		curSkinOrnamentConfigVODic = Common.config.SkinOrnamentConfig[name];
-		object prefab = Resources.Load("UI/Pinch/ElementDetailItem") as GameObject;
+		GameObject prefab = Resources.Load("UI/Pinch/ElementDetailItem") as GameObject;
 		if (!isMaozi)
 		{
 			// A first entry with an empty name lets the user remove the ornament of this type.
-			GameObject first_item = NGUITools.AddChild(this.elementDetailTable, prefab as GameObject);
+			GameObject first_item = NGUITools.AddChild(this.elementDetailTable, prefab);
 			UIEventListener.Get(first_item).onClick += onElementOrnamentClick;
 			PinchPanelElementDetailItem _first_item = first_item.GetComponent<PinchPanelElementDetailItem>();
 			SkinOrnamentConfigVO first_vo = new SkinOrnamentConfigVO();
@@ -446,7 +446,7 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 
 		foreach (KeyValuePair<string, SkinOrnamentConfigVO> kvp in curSkinOrnamentConfigVODic)
 		{
-			GameObject item = NGUITools.AddChild(this.elementDetailTable, prefab as GameObject);
+			GameObject item = NGUITools.AddChild(this.elementDetailTable, prefab);
 			UIEventListener.Get(item).onClick += onElementOrnamentClick;
 			PinchPanelElementDetailItem _item = item.GetComponent<PinchPanelElementDetailItem>();
 			SkinOrnamentConfigVO vo = kvp.Value;
@@ -505,8 +505,8 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 		this.curSkinConfigVODic = Common.config.SkinConfig[name];
 		foreach (KeyValuePair<string, SkinConfigVO> kvp in curSkinConfigVODic)
 		{
-			object prefab = Resources.Load("UI/Pinch/ElementDetailItem") as GameObject;
-			GameObject item = NGUITools.AddChild(elementDetailTable, prefab as GameObject);
+			GameObject prefab = Resources.Load("UI/Pinch/ElementDetailItem") as GameObject;
+			GameObject item = NGUITools.AddChild(elementDetailTable, prefab);
 			UIEventListener.Get(item).onClick += onElementDetailClick;
 			PinchPanelElementDetailItem _item = item.GetComponent<PinchPanelElementDetailItem>();
 			SkinConfigVO vo = kvp.Value;

@@ -90,7 +90,7 @@ public class SaveShareView : EventView
 
 		this.card.transform.localScale = new Vector3(scaleX, scaleY, 1);
 		this.sharePath = vo.path;
-		Common.plugin.SavePhotoByPathWithRect(this.sharePath, new Rect(0, 0, (float)vo.tex.width, (float)vo.tex.height));
+		Common.plugin.SavePhotoByPathWithRect(this.sharePath, new Rect(0, 0, vo.tex.width, vo.tex.height));
 	}
 
 	public void showPhoto(PhotoInfoVO vo)
@@ -114,14 +114,14 @@ public class SaveShareView : EventView
 		// Centres a rectangle on the widget and trims one pixel on each side to leave out its
 		// edge.
 		Rect shotRect = new Rect(Mathf.Ceil(vec3.x - width / 2) + 1, Mathf.Ceil(vec3.y - height / 2) + 1, Mathf.Floor(width - 2), Mathf.Floor(height - 2));
-		Common.shot.ScreenShotWriteAndBack(shotRect, new ShotManager.BackTexAndPath(BackTexAndPath));
+		Common.shot.ScreenShotWriteAndBack(shotRect, BackTexAndPath);
 	}
 
 	private void BackTexAndPath(Texture2D tex2D, string path)
 	{
 		// Share buttons use this path; they have none until the screenshot returns.
 		this.sharePath = path;
-		Common.plugin.SavePhotoByPathWithRect(path, new Rect(0, 0, (float)tex2D.width, (float)tex2D.height));
+		Common.plugin.SavePhotoByPathWithRect(path, new Rect(0, 0, tex2D.width, tex2D.height));
 	}
 
 	private void OnGUI()

@@ -8,7 +8,7 @@ public class ShowFriendPanelCommand : EventCommand
 	
 	override public void Execute()
 	{
-		GameObject go = Common.ui.navigationPush ("UI/Friend/FriendListPanel");
+		Common.ui.navigationPush ("UI/Friend/FriendListPanel");
         Common.avatar.hideShowAvatar();
         Common.plugin.StopTom();
         Common.action.giveMainAvatarLive(false);

@@ -17,7 +17,6 @@ public class ShowPinchPanelCommand : EventCommand
 		view._curFriend = null;
 		if (evt.data is FriendInfoVO)
 		{
-			view = go.GetComponent<PinchPanelView>();
 			view.showFriend(evt.data as FriendInfoVO);
 		}
 

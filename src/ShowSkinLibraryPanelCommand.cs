@@ -4,7 +4,7 @@ using strange.extensions.command.impl;
 public class ShowSkinLibraryPanelCommand : EventCommand {
 
 	public override void Execute() {
-		GameObject go = Common.ui.navigationPush("UI/SkinLibrary/SkinLibraryPanel");
+		Common.ui.navigationPush("UI/SkinLibrary/SkinLibraryPanel");
 
 		Common.avatar.hideShowAvatar ();
 		Common.plugin.StopTom ();
