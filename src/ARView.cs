@@ -63,14 +63,14 @@ public class ARView : EventView
 		NGUITools.SetActive(selfTips, false);
 		NGUITools.SetActive(selfMask, false);
 		
-		ininTabel();
+		initTable();
 	}
 	
 	/// <summary>
 	/// The first tab gets no VO, so it keeps its image and clicking it passes a null vo to
 	/// PlayARAction.
 	/// </summary>
-	private void ininTabel()
+	private void initTable()
 	{
 		GameObject prefab = Resources.Load<GameObject>("UI/AR/ARActionElement");
 		Dictionary<string,ActionArConfigVO> dic = Common.config.actionARConfig;
@@ -129,9 +129,9 @@ public class ARView : EventView
 	/// </summary>
 	private void OnRecordBtn(GameObject go)
 	{
-		string achineType = 	Common.plugin.GetAndroidVersoin() ;
-		Debug.Log("androidVersion:" + achineType);
-		int androidVersion = int.Parse(achineType);
+		string versionText = 	Common.plugin.GetAndroidVersion() ;
+		Debug.Log("androidVersion:" + versionText);
+		int androidVersion = int.Parse(versionText);
 		if (androidVersion < 18)
 		{
 			Common.plugin.ShowAlertMsg("对不起！系统版本过低，暂无法使用", "我知道了", 0);
@@ -212,10 +212,10 @@ public class ARView : EventView
 			return;
 		}
 		UIRoot uir = FindObjectOfType<UIRoot>();
-		float bili = (float)Screen.height/(float)uir.activeHeight;
+		float scale = (float)Screen.height/(float)uir.activeHeight;
 		
 		
-		shotRect = new Rect(0, 114*bili, Screen.width, Screen.height-114*bili-236*bili);
+		shotRect = new Rect(0, 114*scale, Screen.width, Screen.height-114*scale-236*scale);
 		Common.shot.CaptureScreenShotWithRectAndSave(shotRect);
 	}
 	

@@ -139,9 +139,9 @@ public class AnimationShareView : EventView
 	/// </summary>
 	public void HideApiMask(string path)
 	{
-		string[] temStrs = path.Split('/');
-		string tStr = temStrs[temStrs.Length-1];
-		string hashStr = tStr.Replace(".gif", string.Empty);
+		string[] pathParts = path.Split('/');
+		string fileName = pathParts[pathParts.Length-1];
+		string hashStr = fileName.Replace(".gif", string.Empty);
 		Debug.Log("HideApiMask--> hash: "+hashStr);
 		if (hashStr == curHash)
 		{

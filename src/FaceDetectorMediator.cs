@@ -22,8 +22,8 @@ public class FaceDetectorMediator : EventMediator
 		view.dispatcher.UpdateListener(toAdd, "BACK", OnBack);
 		
 		skinModel.dispatcher.UpdateListener(toAdd, "SKIN_MODIFY_SUCC", OnSkinModifySucc);
-		skinModel.dispatcher.UpdateListener(toAdd, "SKIN_MATCH_SIMILAR_SUCC", OnSkinMatchSimlarSucc);
-		skinModel.dispatcher.UpdateListener(toAdd, "SKIN_MATCH_SIMILAR_ERROR", OnSkinMatchSimlarError);
+		skinModel.dispatcher.UpdateListener(toAdd, "SKIN_MATCH_SIMILAR_SUCC", OnSkinMatchSimilarSucc);
+		skinModel.dispatcher.UpdateListener(toAdd, "SKIN_MATCH_SIMILAR_ERROR", OnSkinMatchSimilarError);
 	}
 	
 	private void OnSave(IEvent evt)
@@ -57,7 +57,7 @@ public class FaceDetectorMediator : EventMediator
 		Common.ui.navigationBack();
 	}
 	
-	private void OnSkinMatchSimlarSucc(IEvent evt)
+	private void OnSkinMatchSimilarSucc(IEvent evt)
 	{
 		view.ShowSkinList(skinModel.skinInfoList);
 	}
@@ -65,7 +65,7 @@ public class FaceDetectorMediator : EventMediator
 	/// <summary>
 	/// On a match error the panel closes instead of showing an empty list.
 	/// </summary>
-	private void OnSkinMatchSimlarError(IEvent evt)
+	private void OnSkinMatchSimilarError(IEvent evt)
 	{
 		Common.ui.navigationBack();
 	}

@@ -224,11 +224,11 @@ public class FriendAddPanelView : View
 			if(s == string.Empty){
 				break;
 			}
-			string[] ss = s.Split(":"[0]);
+			string[] fields = s.Split(":"[0]);
 		
-			PhoneConfigVO rs = new PhoneConfigVO();
-			rs.Parse(ss);
-			phoneList.Add(rs);
+			PhoneConfigVO vo = new PhoneConfigVO();
+			vo.Parse(fields);
+			phoneList.Add(vo);
 		}
 	}
 

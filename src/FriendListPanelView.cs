@@ -76,13 +76,13 @@ public class FriendListPanelView : EventView
 		Dictionary<string,ArrayList> searchDic = new Dictionary<string,ArrayList> ();
 		searchDic.Clear ();
 		foreach (string key in searchFriendlist.Keys) {
-			ArrayList star = new ArrayList();
+			ArrayList matches = new ArrayList();
 			foreach(FriendInfoVO vo in searchFriendlist[key]){
 				if(vo.name.Contains(search)){
-					star.Add(vo);
+					matches.Add(vo);
 				}				
 			}
-			searchDic.Add(key,star);
+			searchDic.Add(key,matches);
 		}
 		initFriend (searchDic);
 	}

@@ -91,9 +91,9 @@ public class LoginPanelView : EventView,IAlertView
         dispatcher.Dispatch(PHONE_LOGIN);
     }
 
-    public void onQQLogin(bool flag) { 
+    public void onQQLogin(bool useSavedToken) { 
         Debug.Log(QQ_LOGIN);
-        dispatcher.Dispatch(QQ_LOGIN,flag);
+        dispatcher.Dispatch(QQ_LOGIN,useSavedToken);
     }
     public void getAlertSucc()
     {

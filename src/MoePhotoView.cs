@@ -69,9 +69,9 @@ public class MoePhotoView : EventView, IAvatarChoiceDelegate
 	void OnCardBtn(GameObject go)
 	{
 		Vector3 pos = UICamera.currentCamera.WorldToScreenPoint(card.transform.position);
-		float s = (float)Screen.height / ((UIRoot)Object.FindObjectOfType(typeof(UIRoot))).activeHeight;
+		float scale = (float)Screen.height / ((UIRoot)Object.FindObjectOfType(typeof(UIRoot))).activeHeight;
 		Vector2 size = card.GetComponent<UIWidget>().localSize;
-		Common.shot.ScreenShotWriteAndBack(new Rect(pos.x - size.x * s / 2, pos.y - size.y * s / 2, size.x * s, size.y * s), OnCardShot);
+		Common.shot.ScreenShotWriteAndBack(new Rect(pos.x - size.x * scale / 2, pos.y - size.y * scale / 2, size.x * scale, size.y * scale), OnCardShot);
 	}
 
 	void OnCardShot(Texture2D tex, string path)

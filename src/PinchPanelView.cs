@@ -23,7 +23,7 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 	public GameObject NewB2;
 	public GameObject NewB2Mask1;
 	public GameObject NewB2Mask2;
-	private bool viewShouldChangeNewBIeTo3 = false;
+	private bool viewShouldChangeNewBieTo3 = false;
 
 	// Touch
 	private Rect touchRect;
@@ -50,16 +50,16 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 	{
 		// When the tutorial step is 2, or the face detector asked for it, a head snapshot is taken
 		// on becoming visible.
-		if (Common.ui.newBie == 2 || viewShouldChangeNewBIeTo3)
+		if (Common.ui.newBie == 2 || viewShouldChangeNewBieTo3)
 		{
-			viewShouldChangeNewBIeTo3 = false;
+			viewShouldChangeNewBieTo3 = false;
 			StartCoroutine(IBack());
 		}
 	}
 
 	public void changeNewBieTo3ByFaceDetectorView()
 	{
-		viewShouldChangeNewBIeTo3 = true;
+		viewShouldChangeNewBieTo3 = true;
 		Common.ui.newBie = 2;
 	}
 
@@ -479,10 +479,10 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 			}
 		}
 
-		SkinOrnamentConfigVO __vo = this.curElementOrnament.GetComponent<PinchPanelElementDetailItem>().skinOrnamentConfig;
+		SkinOrnamentConfigVO ornament = this.curElementOrnament.GetComponent<PinchPanelElementDetailItem>().skinOrnamentConfig;
 		// Hats and head accessories exclude each other: both are cleared with empty entries before
 		// the chosen one is applied.
-		if (__vo.type == "maozi" || __vo.type == "toushi")
+		if (ornament.type == "maozi" || ornament.type == "toushi")
 		{
 			SkinOrnamentConfigVO vo = new SkinOrnamentConfigVO();
 			vo.type = "maozi";
@@ -490,7 +490,7 @@ public class PinchPanelView : EventView, IAvatarManagerDelegate
 			vo.type = "toushi";
 			Common.avatar.ChangeAvatarOrnamentBySkinOrnamentConfigVO(vo);
 		}
-		Common.avatar.ChangeAvatarOrnamentBySkinOrnamentConfigVO(__vo);
+		Common.avatar.ChangeAvatarOrnamentBySkinOrnamentConfigVO(ornament);
 	}
 
 	// detail

@@ -17,7 +17,7 @@ public class PluginManager : MonoBehaviour {
 	static extern void _SendWBImageContent(string filepath,string text);
 
 	[DllImport("__Internal",EntryPoint="_SaveGifByPathAndHashAndCountAndDelay")]
-	static extern void _SaveGifByPathAndHashAndCountAndDelay(string pathChar,string mashChar,int count,float delay);
+	static extern void _SaveGifByPathAndHashAndCountAndDelay(string pathChar,string hashChar,int count,float delay);
 
 	[DllImport("__Internal", EntryPoint="_SendEmoticonContent")]
 	static extern void _SendEmoticonContent(string filepath,string thumbFilePath,int scene,string title,string desc);
@@ -659,7 +659,7 @@ public class PluginManager : MonoBehaviour {
 
 	//获取版本号
 
-	public string GetAndroidVersoin()
+	public string GetAndroidVersion()
 	{
 		InitAndroidClass ();
 

@@ -107,10 +107,10 @@ public class SaveShareView : EventView
 		yield return new WaitForSeconds(0.6f);
 		Vector3 vec3 = UICamera.currentCamera.WorldToScreenPoint(this.photo.transform.position);
 		UIRoot root = (UIRoot)(Object.FindObjectOfType(typeof(UIRoot)));
-		float s = (float)Screen.height / (float)root.activeHeight;
+		float scale = (float)Screen.height / (float)root.activeHeight;
 		Vector2 size = this.photo.GetComponent<UIWidget>().localSize;
-		float width = size.x * s;
-		float height = size.y * s;
+		float width = size.x * scale;
+		float height = size.y * scale;
 		// Centres a rectangle on the widget and trims one pixel on each side to leave out its
 		// edge.
 		Rect shotRect = new Rect(Mathf.Ceil(vec3.x - width / 2) + 1, Mathf.Ceil(vec3.y - height / 2) + 1, Mathf.Floor(width - 2), Mathf.Floor(height - 2));

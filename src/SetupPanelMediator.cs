@@ -33,19 +33,19 @@ public class SetupPanelMediator : EventMediator {
 	void onQQBind()
 	{
 		StreamWriter sw;
-		string UserInfoForFileName = string.Empty;
+		string path = string.Empty;
 
 		if (Application.platform != RuntimePlatform.OSXEditor)
 		{			
-			UserInfoForFileName = Application.persistentDataPath + "//qqToken.txt";
+			path = Application.persistentDataPath + "//qqToken.txt";
 		}
 		else 
 		{
-			UserInfoForFileName = Application.dataPath + "/qqToken.txt";
+			path = Application.dataPath + "/qqToken.txt";
 		}
-		FileInfo t = new FileInfo(UserInfoForFileName);
+		FileInfo fi = new FileInfo(path);
 
-		sw = t.CreateText();
+		sw = fi.CreateText();
 
 		string result = Common.plugin.tencentOAuth;
 		
@@ -66,7 +66,7 @@ public class SetupPanelMediator : EventMediator {
 
 			userModel.BindQQ (infoVO);
 		
-			sw = t.CreateText();
+			sw = fi.CreateText();
 			sw.WriteLine(infoVO.token + "," + infoVO.openId + "," + infoVO.expirationDate + "," + infoVO.deviceid);
 			sw.Close();
 			sw.Dispose();	
@@ -162,28 +162,28 @@ public class SetupPanelMediator : EventMediator {
 
 		userModel.loginBy = string.Empty;
 
-		string UserInfoForFileName = string.Empty;
+		string path = string.Empty;
 		
 		if (Application.platform != RuntimePlatform.OSXEditor)
 		{			
-			UserInfoForFileName = Application.persistentDataPath + "//userInfo.txt";
+			path = Application.persistentDataPath + "//userInfo.txt";
 		}
 		else {
-			UserInfoForFileName = Application.dataPath + "/userInfo.txt";
+			path = Application.dataPath + "/userInfo.txt";
 		}
-		if (File.Exists(UserInfoForFileName)) {
-			File.Delete(UserInfoForFileName);
+		if (File.Exists(path)) {
+			File.Delete(path);
 		}
 
 		if (Application.platform != RuntimePlatform.OSXEditor)
 		{			
-			UserInfoForFileName = Application.persistentDataPath + "//qqToken.txt";
+			path = Application.persistentDataPath + "//qqToken.txt";
 		}
 		else {
-			UserInfoForFileName = Application.dataPath + "/qqToken.txt";
+			path = Application.dataPath + "/qqToken.txt";
 		}
-		if (File.Exists(UserInfoForFileName)) {
-			File.Delete(UserInfoForFileName);
+		if (File.Exists(path)) {
+			File.Delete(path);
 		}
 
 		Common.ui.clearAll();

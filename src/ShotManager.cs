@@ -58,8 +58,8 @@ public class ShotManager : MonoBehaviour {
 
 		string hash = System.DateTime.Now.GetHashCode().ToString();
 		string filePath = shotPath+ "/" + hash + ".png";
-		byte[] byt= screenShot.EncodeToPNG();
-		File.WriteAllBytes(filePath, byt);
+		byte[] bytes= screenShot.EncodeToPNG();
+		File.WriteAllBytes(filePath, bytes);
 		while (!IsWriteComplete(filePath)) {
 			Debug.Log ("WriteWait");
 			yield return new WaitForSeconds (0.1f);
@@ -115,7 +115,7 @@ public class ShotManager : MonoBehaviour {
 
 	public void SavePhotoArray(ArrayList texArr,SavePhotoArraySucc succ){
 
-		string hash= UnixTimeStempNow().ToString();
+		string hash= UnixTimeStampNow().ToString();
 		string shotPathTEMP= shotPath+"/";
 
 		Debug.Log ("SavePhotoArray :"+shotPathTEMP+hash);
@@ -125,7 +125,7 @@ public class ShotManager : MonoBehaviour {
 	}
 
 	//时间戳秒
-	public static long UnixTimeStempNow()
+	public static long UnixTimeStampNow()
 	{
 		return (System.DateTime.Now.Ticks-System.DateTime.Parse("1970-01-01 00:00:00").Ticks)/10000000;
 	}
@@ -137,8 +137,8 @@ public class ShotManager : MonoBehaviour {
 			
 			Texture2D tex= texArr[index] as Texture2D;
 			
-			byte[] bye= tex.EncodeToPNG();
-			File.WriteAllBytes(filePath, bye);
+			byte[] bytes= tex.EncodeToPNG();
+			File.WriteAllBytes(filePath, bytes);
 			
 			while(!IsWriteComplete(filePath)){
 				Debug.Log ("WriteOneWait");

@@ -25,7 +25,7 @@ public class VersionManager : MonoBehaviour {
 	bool isDownloadBundle;
 	int downloadBundleIndex;
 	bool isDecompressBundle;	
-	public Thread threadA;
+	public Thread decompressThread;
 
 	void Awake(){
 		if (Application.platform == RuntimePlatform.OSXEditor) {
@@ -309,10 +309,10 @@ public class VersionManager : MonoBehaviour {
 		isDecompressBundle = true;
 		view.showProgress (0);
 		yield return new WaitForSeconds (0.01f);
-		threadA = Loom.StartSingleThread (EndingSingleThreadCoroutine, System.Threading.ThreadPriority.Normal, true);		
+		decompressThread = Loom.StartSingleThread (DecompressBundleFiles, System.Threading.ThreadPriority.Normal, true);		
 	}
 
-	void EndingSingleThreadCoroutine ()
+	void DecompressBundleFiles ()
 	{
 		int i = 0;
 		foreach (string bundleName in updateBundleList) {
@@ -338,8 +338,8 @@ public class VersionManager : MonoBehaviour {
 	
 	void finishUpdateBundle()
 	{
-		if (threadA != null && threadA.IsAlive) {
-						threadA.Interrupt ();
+		if (decompressThread != null && decompressThread.IsAlive) {
+						decompressThread.Interrupt ();
 				}
 
 		File.WriteAllText (bundleCSVPath, newBundleCSVText);

@@ -31,15 +31,15 @@ public class iOSBuid
             PlistElementDict rootDict = plist.root;
 
             // Set LSApplicationQueriesSchemes in Xcode plist
-            var buildKey = "LSApplicationQueriesSchemes";
-            var schemes = rootDict.CreateArray(buildKey);
+            var schemesKey = "LSApplicationQueriesSchemes";
+            var schemes = rootDict.CreateArray(schemesKey);
             foreach (string scheme in "sinaweibohdsso, sinaweibo, mqq, wtloginmqq2, weixin, wechat".Split(new string[] { ", " }, StringSplitOptions.None))
             {
                 schemes.AddString(scheme);
             }
 
-            var basebandKey = "CADisableMinimumFrameDurationOnPhone";
-            rootDict.SetBoolean(basebandKey, true);
+            var frameDurationKey = "CADisableMinimumFrameDurationOnPhone";
+            rootDict.SetBoolean(frameDurationKey, true);
 
             var httpKey = "NSAppTransportSecurity";
             var dic = rootDict.CreateDict(httpKey);

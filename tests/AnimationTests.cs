@@ -41,7 +41,7 @@ public class AnimationTests
 		using Session s = new Session();
 		s.SeedUser("13800000001");
 		// The hash is the second the frames are saved: answer for every second the run may reach.
-		long now = ShotManager.UnixTimeStempNow();
+		long now = ShotManager.UnixTimeStampNow();
 		string[] answers = Enumerable.Range(0, 60).Select(i => "send Main SaveGifSucc /gif/" + (now + i) + ".gif").ToArray();
 		string output = s.Run(Session.LogIn.Concat(PlayFirst)
 			.Concat(new[] { "send Main SaveGifSucc /gif/1.gif", "screen" }).Concat(answers).Append("screen").ToArray());
